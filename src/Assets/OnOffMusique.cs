@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MusicControlButton : MonoBehaviour
+{
+    public void ToggleMusic()
+    {
+        MusicManager.ToggleMusic();
+    }
+}
