@@ -88,7 +88,7 @@ public class MusicManager : MonoBehaviour
         }
         else
         {
-            if (isMusicPlaying && audioSource.clip != null)
+            if (audioSource.clip != null)
             {
                 audioSource.Play();
             }

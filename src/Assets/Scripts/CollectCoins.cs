@@ -76,7 +76,7 @@ public class CollectCoins : MonoBehaviour
     {
         if (compteurLifesText != null)
         {
-            compteurLifesText.text = "x" + lifeCount.ToString();
+            compteurLifesText.text = "x" + GameManager.Instance.LifeCount.ToString();
         }
     }
 
