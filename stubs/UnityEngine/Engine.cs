@@ -109,8 +109,13 @@ namespace UnityEngine
 
         static void Send(GameObject target, string message, object arg)
         {
-            foreach (MonoBehaviour behaviour in target.components.OfType<MonoBehaviour>().ToArray().Where(b => IsLive(target)))
+            // A handler that deactivates or removes the target stops the message there.
+            foreach (MonoBehaviour behaviour in target.components.OfType<MonoBehaviour>().ToArray())
             {
+                if (!IsLive(target))
+                {
+                    break;
+                }
                 behaviour.Call(message, arg);
             }
         }
