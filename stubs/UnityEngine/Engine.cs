@@ -141,7 +141,7 @@ namespace UnityEngine
             building = true;
             scenes[activeScene].build();
             building = false;
-            foreach (MonoBehaviour behaviour in Behaviours().Where(b => objects.IndexOf(b.gameObject) >= first).ToArray())
+            foreach (MonoBehaviour behaviour in objects.Skip(first).Where(IsLive).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray())
             {
                 behaviour.Call("Awake");
             }
