@@ -48,7 +48,6 @@ public static class Scenes
         GameManager gameManager = new GameObject("GameManager").AddComponent<GameManager>();
         gameManager.hitImage = hitImage = Make("HitImage", 0, 0);
         hitImage.AddComponent<Image>();
-        hitImage.transform.parent = gameManager.transform;
         AddMusicManager();
         musicButton = new GameObject("MusicButton").AddComponent<MusicControlButton>();
 

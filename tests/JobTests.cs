@@ -253,16 +253,15 @@ public class JobTests
     }
 
     [Fact]
-    public void AHitShowsTheHitImageForASecondThenTheNewCount()
+    public void AHitShowsTheHitImageThenTheNewCountAndAgainInTheReloadedLevel()
     {
         NewGame();
-        GameObject hit = Scenes.hitImage;
         Engine.Collide(Scenes.mario, Scenes.goomba);
-        Assert.True(hit.activeSelf);
+        Assert.True(Scenes.hitImage.activeSelf);
         Settle();
-        Assert.Equal(("Game", "x2", true), (Scene, Hud("CompteurLifes"), hit.activeSelf));
-        Frames(42);
-        Assert.False(hit.activeSelf);
+        Assert.Equal(("Game", "x2", false), (Scene, Hud("CompteurLifes"), Scenes.hitImage.activeSelf));
+        Engine.Collide(Scenes.mario, Scenes.goomba);
+        Assert.True(Scenes.hitImage.activeSelf);
     }
 
     [Fact]

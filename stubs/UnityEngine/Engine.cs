@@ -60,7 +60,7 @@ namespace UnityEngine
                     coroutines.Remove(coroutine);
                 }
             }
-            objects.Where(g => WithParents(g, o => o.dying)).ToList().ForEach(Remove);
+            objects.Where(g => g.dying).ToList().ForEach(Remove);
             Input.down.Clear();
             if (pendingScene >= 0)
             {
@@ -120,11 +120,6 @@ namespace UnityEngine
             }
         }
 
-        static bool WithParents(GameObject g, Func<GameObject, bool> holds)
-        {
-            return holds(g) || (g.transform.parent != null && WithParents(g.transform.parent.gameObject, holds));
-        }
-
         static void Remove(GameObject g)
         {
             g.removed = true;
@@ -134,7 +129,7 @@ namespace UnityEngine
 
         static void Load()
         {
-            objects.Where(g => !WithParents(g, o => o.kept)).ToList().ForEach(Remove);
+            objects.Where(g => !g.kept).ToList().ForEach(Remove);
             activeScene = pendingScene;
             pendingScene = -1;
             int first = objects.Count;

@@ -111,9 +111,6 @@ namespace UnityEngine
         public Vector3 position { get; set; }
         public Vector3 localScale { get; set; } = new Vector3(1f, 1f, 1f);
 
-        // A child is kept and destroyed with its parent.
-        public Transform parent { get; set; }
-
         public void Translate(Vector3 translation)
         {
             position += translation;

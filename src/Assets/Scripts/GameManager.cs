@@ -24,6 +24,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
+            Instance.hitImage = hitImage;
             Destroy(gameObject);
         }
 
