@@ -348,4 +348,16 @@ public class JobTests
         Assert.Equal(descent.movingText1Destination.position, descent.movingText1Transform.position);
         Assert.Equal(descent.movingObject4Destination.position, descent.movingObject4Transform.position);
     }
+
+    [Fact]
+    public void TheEndTextsMoveWhenMarioReachesTheBottomAfterTheFlag()
+    {
+        NewGame();
+        FlagDescentTrigger descent = Scenes.pole.GetComponent<FlagDescentTrigger>();
+        Scenes.mario.transform.position = new Vector3(45f, 6f, 0f);
+        Engine.Trigger(Scenes.mario, Scenes.pole);
+        Frames(600);
+        Assert.Equal(new[] { "flag", "flag" }, AudioSource.played);
+        Assert.Equal(descent.movingText1Destination.position, descent.movingText1Transform.position);
+    }
 }

@@ -97,6 +97,12 @@ public class FlagDescentTrigger : MonoBehaviour
         // Forcer le drapeau à la position cible une fois arrivé
         drapeau.transform.position = new Vector3(drapeau.transform.position.x, targetY, drapeau.transform.position.z);
 
+        // Attendre que le joueur soit arrivé en bas
+        while (!hasPlayerReachedBottom)
+        {
+            yield return null;
+        }
+
         if (hasPlayerReachedBottom)
         {
             audioManager.PlaySFX(audioManager.flag);
