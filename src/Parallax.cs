@@ -36,13 +36,13 @@ public class Parallax : MonoBehaviour
        
         foreach (GameObject bg in backgrounds1)
         {
-            bg.transform.Translate(direction * speed1 * Time.deltaTime);
+            bg.transform.Translate(direction * speed1);
         }
 
         
         foreach (GameObject bg in backgrounds2)
         {
-            bg.transform.Translate(direction * speed2 * Time.deltaTime);
+            bg.transform.Translate(direction * speed2);
         }
     }
 }

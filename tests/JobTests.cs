@@ -321,10 +321,10 @@ public class JobTests
     {
         NewGame();
         Parallax parallax = Scenes.camera.GetComponent<Parallax>();
-        float near = At(parallax.backgrounds1[0]).x, far = At(parallax.backgrounds2[0]).x;
+        float near = At(parallax.backgrounds1[0]).x, far = At(parallax.backgrounds2[0]).x, seen = At(Scenes.camera).x;
         RunTo(5);
         float nearMoved = At(parallax.backgrounds1[0]).x - near;
-        Assert.True(nearMoved > 0f);
+        Assert.Equal(0.5f * (At(Scenes.camera).x - seen), nearMoved, 4);
         Assert.Equal(2 * nearMoved, At(parallax.backgrounds2[0]).x - far, 4);
     }
 
