@@ -75,10 +75,11 @@ public static class Play
         Engine.Collide(Scenes.mario, Scenes.ground);
     }
 
-    // As the solver: Mario falls into a pit, until the level is loaded anew.
+    // As the solver: Mario leaves the ground and falls into a pit, until the level is loaded anew.
     public static void FallIntoPit()
     {
         GameObject mario = Scenes.mario;
+        Engine.Separate(mario, Scenes.ground);
         mario.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -10f);
         for (int i = 0; i < 1000 && Scenes.mario == mario; i++)
         {

@@ -118,6 +118,10 @@ public class JobTests
         Engine.Collide(Scenes.mario, Scenes.ground);
         Hold(KeyCode.Space, 1);
         Assert.Equal(new[] { "jump", "jump" }, AudioSource.played);
+        Engine.Collide(Scenes.mario, Scenes.ground);
+        Engine.Separate(Scenes.mario, Scenes.ground);
+        Hold(KeyCode.Space, 1);
+        Assert.Equal(new[] { "jump", "jump" }, AudioSource.played);
     }
 
     [Fact]

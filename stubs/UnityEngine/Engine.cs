@@ -68,14 +68,20 @@ namespace UnityEngine
             }
         }
 
-        // A collision calls OnCollisionEnter2D on both sides; a trigger calls OnTriggerEnter2D with the other's collider.
-        public static void Collide(GameObject a, GameObject b)
+        // A collision calls OnCollisionEnter2D on both sides, and its end OnCollisionExit2D;
+        // a trigger calls OnTriggerEnter2D with the other's collider.
+        public static void Collide(GameObject a, GameObject b, string message = "OnCollisionEnter2D")
         {
             if (IsLive(a) && IsLive(b))
             {
-                Send(a, "OnCollisionEnter2D", new Collision2D(b));
-                Send(b, "OnCollisionEnter2D", new Collision2D(a));
+                Send(a, message, new Collision2D(b));
+                Send(b, message, new Collision2D(a));
             }
+        }
+
+        public static void Separate(GameObject a, GameObject b)
+        {
+            Collide(a, b, "OnCollisionExit2D");
         }
 
         public static void Trigger(GameObject a, GameObject b)

@@ -39,6 +39,14 @@ public class JumpWithSound : MonoBehaviour
         }
     }
 
+    private void OnCollisionExit2D(Collision2D collision)
+    {
+        if ((groundLayer.value & (1 << collision.gameObject.layer)) > 0)
+        {
+            isGrounded = false;
+        }
+    }
+
     private void AdjustGravityScaleBasedOnVelocity()
     {
         if (rb.velocity.y < 0)
