@@ -58,6 +58,7 @@ public class JobTests
         Settle();
         Assert.Same(first, MusicManager.instance);
         Assert.Single(Engine.objects, g => g.GetComponent<MusicManager>() != null);
+        Assert.Equal(("music-game", true), (Music.clip.name, Music.isPlaying));
         Scenes.musicButton.ToggleMusic();
         Assert.False(Music.isPlaying);
         Scenes.musicButton.ToggleMusic();

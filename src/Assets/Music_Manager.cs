@@ -23,6 +23,7 @@ public class MusicManager : MonoBehaviour
         {
             instance = this;
             DontDestroyOnLoad(gameObject);
+            SceneManager.sceneLoaded += (scene, mode) => PlayMusicForCurrentScene();
             audioSource = GetComponent<AudioSource>();
             if (audioSource == null)
             {

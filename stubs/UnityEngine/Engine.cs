@@ -106,6 +106,7 @@ namespace UnityEngine
             time = 0;
             Time.timeScale = 1f;
             Application.quitRequested = false;
+            SceneManager.sceneLoaded = null;
         }
 
         static IEnumerable<MonoBehaviour> Behaviours()
@@ -146,6 +147,7 @@ namespace UnityEngine
             {
                 behaviour.Call("Awake");
             }
+            SceneManager.sceneLoaded?.Invoke(SceneManager.GetActiveScene(), LoadSceneMode.Single);
         }
     }
 
@@ -212,8 +214,16 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; internal set; }
     }
 
+    public enum LoadSceneMode
+    {
+        Single
+    }
+
     public static class SceneManager
     {
+        // Called once a scene is loaded and its objects awake, before they start.
+        public static Action<Scene, LoadSceneMode> sceneLoaded;
+
         public static void LoadScene(string sceneName)
         {
             int index = Engine.scenes.FindIndex(s => s.name == sceneName);
