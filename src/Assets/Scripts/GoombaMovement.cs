@@ -18,7 +18,6 @@ public class GoombaMovement : MonoBehaviour
 
     void Update()
     {
-        Vector2 point = currentPoint.position - transform.position;
         if (currentPoint == pointB.transform)
         {
             rb.velocity = new Vector2(speed, 0);
