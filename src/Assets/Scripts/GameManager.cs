@@ -38,9 +38,9 @@ public class GameManager : MonoBehaviour
 
     private IEnumerator ShowHitImageCoroutine()
     {
-        hitImage.gameObject.SetActive(true);
+        hitImage.SetActive(true);
         yield return new WaitForSeconds(1f);
-        hitImage.gameObject.SetActive(false);
+        hitImage.SetActive(false);
     }
 
     public void PlayerHit()

@@ -23,7 +23,7 @@ public class Goomba : MonoBehaviour
 
     void Start()
     {
-        hitImage.gameObject.SetActive(false);
+        hitImage.SetActive(false);
 
         rb = GetComponent<Rigidbody2D>();
         spriteRenderer = GetComponent<SpriteRenderer>();
@@ -55,9 +55,9 @@ public class Goomba : MonoBehaviour
 
     private IEnumerator ShowHitImage()
     {
-        hitImage.gameObject.SetActive(true);
+        hitImage.SetActive(true);
         yield return new WaitForSeconds(1f);
-        hitImage.gameObject.SetActive(false);
+        hitImage.SetActive(false);
     }
 
     private void ResetMarioPosition(GameObject mario)
