@@ -37,12 +37,12 @@ public class ChangeSprite : MonoBehaviour
 
         if (collision.gameObject.tag == "Champi")
         {
-            Collision();
+            BecomeBigMario();
             collision.gameObject.SetActive(false);
         }
     }
 
-    private void Collision()
+    private void BecomeBigMario()
     {
         SpriteRenderer mySpriteRenderer = GetComponent<SpriteRenderer>();
         if (mySpriteRenderer != null && newSprite != null)
