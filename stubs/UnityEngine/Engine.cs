@@ -70,18 +70,14 @@ namespace UnityEngine
 
         // A collision calls OnCollisionEnter2D on both sides, and its end OnCollisionExit2D;
         // a trigger calls OnTriggerEnter2D with the other's collider.
-        public static void Collide(GameObject a, GameObject b, string message = "OnCollisionEnter2D")
+        public static void Collide(GameObject a, GameObject b)
         {
-            if (IsLive(a) && IsLive(b))
-            {
-                Send(a, message, new Collision2D(b));
-                Send(b, message, new Collision2D(a));
-            }
+            Contact(a, b, "OnCollisionEnter2D");
         }
 
         public static void Separate(GameObject a, GameObject b)
         {
-            Collide(a, b, "OnCollisionExit2D");
+            Contact(a, b, "OnCollisionExit2D");
         }
 
         public static void Trigger(GameObject a, GameObject b)
@@ -112,6 +108,15 @@ namespace UnityEngine
         static IEnumerable<MonoBehaviour> Behaviours()
         {
             return objects.ToArray().SelectMany(g => g.components.OfType<MonoBehaviour>().ToArray()).Where(b => IsLive(b.gameObject));
+        }
+
+        static void Contact(GameObject a, GameObject b, string message)
+        {
+            if (IsLive(a) && IsLive(b))
+            {
+                Send(a, message, new Collision2D(b));
+                Send(b, message, new Collision2D(a));
+            }
         }
 
         static void Send(GameObject target, string message, object arg)
